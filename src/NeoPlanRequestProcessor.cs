@@ -75,7 +75,8 @@ namespace MideVio.Neo.PlanRequestProcessor
             // 
             // serviceControllerRequestProcessor
             // 
-            this.serviceControllerRequestProcessor.ServiceName = eventSourceName;
+            // Its ServiceName is not set: the setter throws NotImplementedException under Mono,
+            // and nothing uses the controller.
             // 
             // timer
             // 
