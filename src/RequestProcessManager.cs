@@ -116,7 +116,7 @@ namespace MideVio.Neo.PlanRequestProcessor
                     if (fileNames != null && fileNames.Length > 0)
                     {
                         for (int i = 0; i < fileNames.Length; i++)
-                            File.Delete(Path.Combine(inProcessFolder, fileNames[i]));
+                            File.Delete(fileNames[i]);
 
                         // The count is the number of files found, and it is written only after
                         // every delete has succeeded.

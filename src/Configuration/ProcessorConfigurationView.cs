@@ -30,9 +30,14 @@ namespace MideVio.Neo.SharedLibrary.Configuration
             return new XmlSerializer(typeof(ProcessorConfigurationView)).Deserialize(new XmlNodeReader(section));
         }
 
+        private static ProcessorConfigurationView view;
+
+        // Read once, as .NET caches a section; Mono reads it anew on every call.
         private static ProcessorConfigurationView GetView()
         {
-            return (ProcessorConfigurationView)ConfigurationManager.GetSection("neoProcessorConfiguration");
+            if (view == null)
+                view = (ProcessorConfigurationView)ConfigurationManager.GetSection("neoProcessorConfiguration");
+            return view;
         }
 
         /// <summary>
