@@ -197,8 +197,8 @@ namespace MideVio.Neo.PlanRequestProcessor
                                                                                                                              requestUiMessage.RequestOwner.locationNo,
                                                                                                                              requestUiMessage.RequestOwner.locationName,
                                                                                                                              requestUiMessage.PlanningParameters.StartTime,
-                                                                                                                             requestUiMessage.PlanningParameters.RunTime.maxValue,
-                                                                                                                             requestUiMessage.PlanningParameters.RunTime.completion.ToString(),
+                                                                                                                             requestUiMessage.PlanningParameters.RunTime == null ? null : requestUiMessage.PlanningParameters.RunTime.maxValue,
+                                                                                                                             requestUiMessage.PlanningParameters.RunTime == null ? string.Empty : requestUiMessage.PlanningParameters.RunTime.completion.ToString(),
                                                                                                                              requestUiMessage.PlanningParameters.CustOrderTrace,
                                                                                                                              requestUiMessage.PlanningParameters.FixProdOrder,
                                                                                                                              requestUiMessage.PlanningParameters.UseCurrentState,                                                                                                                            
@@ -300,7 +300,7 @@ namespace MideVio.Neo.PlanRequestProcessor
                         if (planStartTime.Length == 12)
                             optimizatonModel.PlanStartDate = DateTime.ParseExact(planStartTime, "ddMMyyyyHHmm", null);
 
-                        optimizatonModel.MaxRunTime = Convert.ToInt32(requestUiMessage.PlanningParameters.RunTime.maxValue);
+                        optimizatonModel.MaxRunTime = Convert.ToInt32(requestUiMessage.PlanningParameters.RunTime == null ? null : requestUiMessage.PlanningParameters.RunTime.maxValue);
 
                         if (requestUiMessage.PlanningParameters.RunTime != null)
                             if (requestUiMessage.PlanningParameters.RunTime.completion == completionType.optimal)
@@ -419,8 +419,15 @@ namespace MideVio.Neo.PlanRequestProcessor
             catch (Exception ex)
             {
                 // The exception is logged and not rethrown, so the caller always gets a response
-                // message back from this method.
+                // message back from this method. A response already built says Error, with the
+                // failure as its description.
                 Common.WriteLog(contextInfo, StringResources.NeoPlanRequestProcessor_ReqProcessManager_ReqMsgProcessError(ex.ToString()), "NeoRequestProcessorLog", 0, 0, Severity.Error, string.Empty, null);
+
+                if (resultUiMessage != null && resultUiMessage.Description != null)
+                {
+                    resultUiMessage.ResponseStatus.value = ResponseType.Error;
+                    resultUiMessage.Description.text = StringResources.NeoPlanRequestProcessor_ReqProcessManager_ReqMsgProcessError(ex.Message);
+                }
             }
             finally
             {

@@ -46,8 +46,11 @@ namespace MideVio.Neo.PlanRequestProcessor.Tests
             request.DataFile.name = dataFile;
             request.PlanningParameters = new PlanningParametersType();
             request.PlanningParameters.StartTime = "040120270600";
-            request.PlanningParameters.RunTime = new RunTimeType();
-            request.PlanningParameters.RunTime.maxValue = maxRunTime;
+            if (maxRunTime != null)
+            {
+                request.PlanningParameters.RunTime = new RunTimeType();
+                request.PlanningParameters.RunTime.maxValue = maxRunTime;
+            }
             request.PlanningParameters.DetailedScheduleDuration = new DetailedScheduleDurationType();
             return request;
         }
@@ -121,6 +124,8 @@ namespace MideVio.Neo.PlanRequestProcessor.Tests
         [InlineData("DemandId=\"D1\" CustomerId=\"C1\"", "DemandId=\"D1\" CustomerId=\"C9\"", "60", ResponseType.failed, "inconsistent")]
         [InlineData("MaterialId=\"WOOD\" SupplierId=\"S1\"", "MaterialId=\"WOOD\" SupplierId=\"\"", "60", ResponseType.infeasible, "No feasible plan")]
         [InlineData("", "", "0", ResponseType.failed, "OptimizationResultType: Error, Description: No plan was found")]
+        [InlineData("", "", null, ResponseType.failed, "No plan was found within the run time of 0 seconds")]
+        [InlineData("</Customers>", "", "60", ResponseType.Error, "Plan request message processing error")]
         public void DataOrOptimizerFaultsGiveTheirResponse(string text, string replacement, string maxRunTime, ResponseType status, string description)
         {
             File.WriteAllText("data/plan.xml", text.Length == 0 ? sample : sample.Replace(text, replacement));

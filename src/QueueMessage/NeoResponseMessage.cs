@@ -44,7 +44,7 @@ namespace MideVio.Neo.QueueMessage
         public bool valueSpecified;
     }
 
-    /// <summary>Outcomes; Error first, kept when processing threw.</summary>
+    /// <summary>Outcomes; Error when processing threw or did not finish.</summary>
     public enum ResponseType
     {
         Error,
