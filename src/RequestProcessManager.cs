@@ -289,8 +289,8 @@ namespace MideVio.Neo.PlanRequestProcessor
                     // Consistency is checked only after every block has loaded and validated.
                     if (optimizerCaller.CheckConsistency())
                     {
-                        Model optimizatonModel = new Model();
-                        optimizatonModel.LocationId = requestUiMessage.RequestOwner.locationNo;
+                        Model optimizationModel = new Model();
+                        optimizationModel.LocationId = requestUiMessage.RequestOwner.locationNo;
 
                         string planStartTime = requestUiMessage.PlanningParameters.StartTime == null ? "" : requestUiMessage.PlanningParameters.StartTime.Trim();
 
@@ -298,20 +298,20 @@ namespace MideVio.Neo.PlanRequestProcessor
                         // hour and minute. Any other length leaves PlanStartDate unset, while 12
                         // non-digit characters throw a FormatException.
                         if (planStartTime.Length == 12)
-                            optimizatonModel.PlanStartDate = DateTime.ParseExact(planStartTime, "ddMMyyyyHHmm", null);
+                            optimizationModel.PlanStartDate = DateTime.ParseExact(planStartTime, "ddMMyyyyHHmm", null);
 
-                        optimizatonModel.MaxRunTime = Convert.ToInt32(requestUiMessage.PlanningParameters.RunTime == null ? null : requestUiMessage.PlanningParameters.RunTime.maxValue);
+                        optimizationModel.MaxRunTime = Convert.ToInt32(requestUiMessage.PlanningParameters.RunTime == null ? null : requestUiMessage.PlanningParameters.RunTime.maxValue);
 
                         if (requestUiMessage.PlanningParameters.RunTime != null)
                             if (requestUiMessage.PlanningParameters.RunTime.completion == completionType.optimal)
-                                optimizatonModel.CompletionType = OptimizationCompletionType.OptimalSchedule;
+                                optimizationModel.CompletionType = OptimizationCompletionType.OptimalSchedule;
                             else
-                                optimizatonModel.CompletionType = OptimizationCompletionType.FeasibleSchedule;
+                                optimizationModel.CompletionType = OptimizationCompletionType.FeasibleSchedule;
                         else
-                            optimizatonModel.CompletionType = OptimizationCompletionType.NotSpecified;
+                            optimizationModel.CompletionType = OptimizationCompletionType.NotSpecified;
 
-                        optimizatonModel.DetailedScheduleDuration = Convert.ToInt32(requestUiMessage.PlanningParameters.DetailedScheduleDuration.value);
-                        optimizatonModel.IsCustomerBasedSchedule = requestUiMessage.PlanningParameters.CustOrderTrace;
+                        optimizationModel.DetailedScheduleDuration = Convert.ToInt32(requestUiMessage.PlanningParameters.DetailedScheduleDuration.value);
+                        optimizationModel.IsCustomerBasedSchedule = requestUiMessage.PlanningParameters.CustOrderTrace;
 
                         // A missing objective function or an unknown type both map to
                         // NotSpecified.
@@ -319,31 +319,31 @@ namespace MideVio.Neo.PlanRequestProcessor
                             switch (requestUiMessage.PlanningParameters.ObjectiveFunction.type)
                             {
                                 case ObjectFuncType.NotSpecified:
-                                    optimizatonModel.ObjectiveFunction = ObjectiveFunctionType.NotSpecified;
+                                    optimizationModel.ObjectiveFunction = ObjectiveFunctionType.NotSpecified;
                                     break;
                                 case ObjectFuncType.TotalCost:
-                                    optimizatonModel.ObjectiveFunction = ObjectiveFunctionType.TotalCost;
+                                    optimizationModel.ObjectiveFunction = ObjectiveFunctionType.TotalCost;
                                     break;
                                 case ObjectFuncType.CompletionTime:
-                                    optimizatonModel.ObjectiveFunction = ObjectiveFunctionType.CompletionTime;
+                                    optimizationModel.ObjectiveFunction = ObjectiveFunctionType.CompletionTime;
                                     break;
                                 default:
-                                    optimizatonModel.ObjectiveFunction = ObjectiveFunctionType.NotSpecified;
+                                    optimizationModel.ObjectiveFunction = ObjectiveFunctionType.NotSpecified;
                                     break;
                             }
                         else
-                            optimizatonModel.ObjectiveFunction = ObjectiveFunctionType.NotSpecified;
+                            optimizationModel.ObjectiveFunction = ObjectiveFunctionType.NotSpecified;
 
-                        optimizatonModel.FixProductionOrder = requestUiMessage.PlanningParameters.FixProdOrder;
-                        optimizatonModel.UseCurrentState = requestUiMessage.PlanningParameters.UseCurrentState;
-                        optimizatonModel.IdleSetupGroupId = settings.IdleSetupGroupId;
-                        optimizatonModel.ContextInfo = contextInfo;
-                        optimizatonModel.CplexParameters = settings.CplexParameters;
-                        optimizatonModel.CompanyCode = settings.CompanyInfo.CompanyCode;
-                        optimizatonModel.OrderIdForMakeToStock = settings.OrderIdForMakeToStock;
+                        optimizationModel.FixProductionOrder = requestUiMessage.PlanningParameters.FixProdOrder;
+                        optimizationModel.UseCurrentState = requestUiMessage.PlanningParameters.UseCurrentState;
+                        optimizationModel.IdleSetupGroupId = settings.IdleSetupGroupId;
+                        optimizationModel.ContextInfo = contextInfo;
+                        optimizationModel.CplexParameters = settings.CplexParameters;
+                        optimizationModel.CompanyCode = settings.CompanyInfo.CompanyCode;
+                        optimizationModel.OrderIdForMakeToStock = settings.OrderIdForMakeToStock;
 
                         Common.WriteLog(contextInfo, StringResources.NeoPlanRequestProcessor_ReqProcessManager_OptimizerStarting);
-                        OptimizationResultType optimizationResultType = optimizerCaller.RunOptimizer(optimizatonModel);
+                        OptimizationResultType optimizationResultType = optimizerCaller.RunOptimizer(optimizationModel);
                         Common.WriteLog(contextInfo, StringResources.NeoPlanRequestProcessor_ReqProcessManager_OptimizerCompleted(optimizationResultType.ToString()));
 
                         IPlanDataWriter planDataWriter = PlanDataWriterFactory.CreatePlanDataWriter();
