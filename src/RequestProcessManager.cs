@@ -120,7 +120,7 @@ namespace MideVio.Neo.PlanRequestProcessor
 
                         // The count is the number of files found, and it is written only after
                         // every delete has succeeded.
-                        Common.WriteLog(null, StringResources.NeoPlanRequestProcessor_ReqProcessManager_InProcessFolderCleanError(fileNames.Length, inProcessFolder));
+                        Common.WriteLog(null, StringResources.NeoPlanRequestProcessor_ReqProcessManager_InProcessFolderCleaned(fileNames.Length, inProcessFolder));
                     }
                 }
             }

@@ -78,7 +78,7 @@ namespace MideVio.Neo.SharedLibrary
         }
 
         /// <summary>InProcess folder cleaned.</summary>
-        public static string NeoPlanRequestProcessor_ReqProcessManager_InProcessFolderCleanError(int count, string folder)
+        public static string NeoPlanRequestProcessor_ReqProcessManager_InProcessFolderCleaned(int count, string folder)
         {
             return string.Format("{0} files left in {1} were deleted.", count, folder);
         }
