@@ -154,8 +154,7 @@ namespace MideVio.Neo.PlanRequestProcessor
                 // Waits up to 30 seconds. An empty queue raises MessageQueueException with
                 // IOTimeout, which the catch below ignores without logging.
                 Message reqMessage = reqMQ.Receive(new TimeSpan(0, 0, 30));
-                NeoRequestMessage reqMsg = new NeoRequestMessage();
-                reqMsg = (NeoRequestMessage)reqMessage.Body;
+                NeoRequestMessage reqMsg = (NeoRequestMessage)reqMessage.Body;
 
                 // MSMQ message Ids contain a backslash. It is replaced so the Id can be used as a
                 // file name, e.g. "<guid>\42" becomes "<guid>#42.log".

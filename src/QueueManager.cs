@@ -66,7 +66,7 @@ namespace MideVio.Neo.PlanRequestProcessor
                         while (count > maxMessageCount)
                         {
                             string messageID = dtView[iter]["MessageID"].ToString();
-                            Message message = ReceiveMessage(tempMq, messageID);
+                            ReceiveMessage(tempMq, messageID);
 
                             iter++;
                             count--;
@@ -94,13 +94,9 @@ namespace MideVio.Neo.PlanRequestProcessor
 
         private static Message ReceiveMessage(MessageQueue mq, string msgId)
         {
-            Message message = null;
-
             // With TimeSpan.Zero, a message that has already left the queue makes this throw at
             // once, which aborts the whole cleanup.
-            message = mq.ReceiveById(msgId, TimeSpan.Zero);
-
-            return message;
+            return mq.ReceiveById(msgId, TimeSpan.Zero);
         }
 
         /// <summary>

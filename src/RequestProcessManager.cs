@@ -110,8 +110,7 @@ namespace MideVio.Neo.PlanRequestProcessor
 
                 if (Directory.Exists(inProcessFolder))
                 {
-                    string[] fileNames;
-                    fileNames = Directory.GetFiles(inProcessFolder);
+                    string[] fileNames = Directory.GetFiles(inProcessFolder);
 
                     if (fileNames != null && fileNames.Length > 0)
                     {
