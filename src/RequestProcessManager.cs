@@ -251,7 +251,7 @@ namespace MideVio.Neo.PlanRequestProcessor
                         else if (blockName.Equals("InterlocationLinks"))
                             optimizerCaller.LocationLinks = dataLoader.CreateLocationLinks(dataBlock);
                         else if (blockName.Equals("OffTimeCalendars"))
-                            optimizerCaller.Calenders = dataLoader.CreateOffTimeCalendars(dataBlock);
+                            optimizerCaller.Calendars = dataLoader.CreateOffTimeCalendars(dataBlock);
                         else if (blockName.Equals("Suppliers"))
                             optimizerCaller.Suppliers = dataLoader.CreateSuppliers(dataBlock);
                         else if (blockName.Equals("Materials"))

@@ -22,7 +22,7 @@ namespace MideVio.Neo.OptimizerController
         public LocationLink[] LocationLinks;
 
         /// <summary>Workstation off times.</summary>
-        public OffTimeCalendar[] Calenders;
+        public OffTimeCalendar[] Calendars;
 
         /// <summary>Suppliers.</summary>
         public Supplier[] Suppliers;
@@ -61,7 +61,7 @@ namespace MideVio.Neo.OptimizerController
         {
             Customers = null;
             LocationLinks = null;
-            Calenders = null;
+            Calendars = null;
             Suppliers = null;
             Materials = null;
             Resources = null;
@@ -106,8 +106,8 @@ namespace MideVio.Neo.OptimizerController
             if (Workstations != null)
                 foreach (Workstation workstation in Workstations)
                     consistent &= Refers(shifts, workstation.ShiftId, "Workstation " + workstation.WorkstationId, "shift");
-            if (Calenders != null)
-                foreach (OffTimeCalendar calendar in Calenders)
+            if (Calendars != null)
+                foreach (OffTimeCalendar calendar in Calendars)
                     consistent &= Refers(workstations, calendar.WorkstationId, "Off time calendar", "workstation");
             if (ProductionOrders != null)
                 foreach (ProductionOrder order in ProductionOrders)
