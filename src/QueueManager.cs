@@ -145,7 +145,7 @@ namespace MideVio.Neo.PlanRequestProcessor
                         NeoResponseMessage responseMessage = new NeoResponseMessage();
 
                         // Populate DescriptionType.text field
-                        responseMessage.Description = new DecsType();
+                        responseMessage.Description = new DescriptionType();
                         responseMessage.Description.text = StringResources.NeoPlanRequestProcessor_QueueManager_UnfinishedProcessMessageDeleted(processMessage.CorrelationId);
 
                         // Populate LogFileType.name field

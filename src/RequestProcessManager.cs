@@ -189,7 +189,7 @@ namespace MideVio.Neo.PlanRequestProcessor
                 if (requestUiMessage.RefMessage != null && requestUiMessage.RefMessage.ID != null)
                     resultUiMessage.RefMessage.ID = requestUiMessage.RefMessage.ID;
 
-                resultUiMessage.Description = new DecsType();
+                resultUiMessage.Description = new DescriptionType();
 
                 Common.WriteLog(contextInfo, StringResources.NeoPlanRequestProcessor_ReqProcessManager_PlanRequestParameters(requestUiMessage.DataFile.name,
                                                                                                                              requestUiMessage.RequestOwner.name,

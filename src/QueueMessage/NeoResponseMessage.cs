@@ -12,7 +12,7 @@ namespace MideVio.Neo.QueueMessage
         public MessageInfoType MessageInfo;
         public ResponseTypes ResponseStatus;
         public RefMessageType RefMessage;
-        public DecsType Description;
+        public DescriptionType Description;
     }
 
     /// <summary>A log file.</summary>
@@ -54,7 +54,7 @@ namespace MideVio.Neo.QueueMessage
     }
 
     /// <summary>A description.</summary>
-    public class DecsType
+    public class DescriptionType
     {
         public string text;
     }
